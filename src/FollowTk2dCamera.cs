@@ -21,7 +21,8 @@ public class FollowTk2dCamera : MonoBehaviour {
 		startx = player.position.x;
 	}
 	
-	public virtual void Update() {
+	// After the player has moved in this frame.
+	public virtual void LateUpdate() {
 		if (crashed) return;
 		
 		Vector3 t = tk2dcamera.position;

@@ -169,7 +169,8 @@ namespace UnityEngine {
 		public static void Frame() {
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach (GameObject o in objects.ToArray()) if (o.active) foreach (Component c in o.components.ToArray()) Call(c, "Update", null);
+			foreach (string method in new[] { "Update", "LateUpdate" })
+				foreach (GameObject o in objects.ToArray()) if (o.active) foreach (Component c in o.components.ToArray()) Call(c, method, null);
 			foreach (KeyValuePair<IEnumerator, float> r in routines.ToArray()) if (Time.time >= r.Value) { routines.Remove(r); Step(r.Key); }
 			if (pendingLevel != null) { string name = pendingLevel; pendingLevel = null; Load(name); }
 		}
