@@ -144,7 +144,7 @@ namespace UnityEngine {
 			ParameterInfo[] p = m.GetParameters();
 			object[] args = p.Length == 0 ? null : new object[] { p[0].ParameterType.IsEnum ? Enum.Parse(p[0].ParameterType, value.ToString()) : Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) };
 			IEnumerator routine = m.Invoke(c, args) as IEnumerator;
-			if (routine != null) Engine.Step(routine);
+			if (routine != null) Step(routine);
 			return true;
 		}
 
