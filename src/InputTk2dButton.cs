@@ -41,6 +41,8 @@ public class InputTk2dButton : MonoBehaviour {
 	}
 	
 	public virtual void DetectHit(Tap tap) {
+		// No hit box until Start has set it up, as when the button is enabled between frames.
+		if (mytransform == null) return;
 
 		// A tap counts only inside the box centred on the button, shifted by the offset and
 		// relative to the camera position.
