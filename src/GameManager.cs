@@ -384,7 +384,7 @@ public class GameManager : MonoBehaviour {
 		int finalscore = followtk2dcam.distancemeters+freemeters;
 		
 		PlayerPrefs.SetInt("currentscore", finalscore);
-		VPrizes.PostAchievement("highscore", (double)finalscore);
+		VPrizes.PostAchievement("highscore", finalscore);
 
 		int gc = PlayerPrefs.GetInt("gc");
 		// Coins from this run are added to the stored total only here, so quitting to a menu

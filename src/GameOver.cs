@@ -80,10 +80,10 @@ public class GameOver : MonoBehaviour {
 			bestscore = currentscore;
 		}
 		
-		textBestScore.text = ((int)bestscore) + "m";
+		textBestScore.text = bestscore + "m";
 		textBestScore.Commit();
 		
-		textCurrentScore.text = ((int)currentscore) + "m";
+		textCurrentScore.text = currentscore + "m";
 		textCurrentScore.Commit();
 		
 		

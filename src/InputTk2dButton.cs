@@ -22,8 +22,8 @@ public class InputTk2dButton : MonoBehaviour {
 		Vector3 bounds = (GetComponent(typeof(tk2dSprite)) as tk2dSprite).GetBounds().extents;
 		// Sprite half-extents are scaled from the 960x640 reference layout to the real screen,
 		// giving the hit box half-size in pixels.
-		bsx = (bounds.x* (float)Screen.width/960);
-		bsy = (bounds.y* (float)Screen.height/640);	
+		bsx = (bounds.x* Screen.width/960);
+		bsy = (bounds.y* Screen.height/640);	
 		
 		// Offset for screens bigger than the reference; it is zero on a 960x640 screen, e.g. a
 		// 1920-wide screen gives (960 * 1920 / 960) * 1.5 = 2880. This is integer arithmetic until
