@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour {
 	/// shortly before the fade ends the new sky takes the -0.3 slot and the old one is hidden and
 	/// parked at 0.2, ready to be the next target.
 	/// </summary>
-	public virtual IEnumerator FadeSky(GameObject fromSky, GameObject toSky, float speed) {
+	public virtual IEnumerator FadeSky(GameObject fromSky, GameObject toSky, float seconds) {
 		
 		fromSky.active = true;
 		
@@ -361,11 +361,11 @@ public class GameManager : MonoBehaviour {
 		toSky.active = true;
 		toSky.SendMessage("ShowIt");
 		
-		fromSky.SendMessage("FadeOut", speed);
+		fromSky.SendMessage("FadeOut", seconds);
 		
 		// Waiting 0.2 seconds less than the fade lets the swap happen before the fade finishes; a
-		// speed under 0.2 gives a negative wait, which completes at once.
-		yield return new WaitForSeconds(speed-0.2f);
+		// fade under 0.2 seconds gives a negative wait, which completes at once.
+		yield return new WaitForSeconds(seconds-0.2f);
 		
 		t = toSky.transform.position;
 		t.z = -0.3f;
