@@ -4,8 +4,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays the example's levels as the example does: a level loaded, commands run, the printed lines read.
-public class JobTests {
-	public JobTests() {
+public class GameTests {
+	public GameTests() {
 		PlayerPrefs.DeleteAll();
 		Time.timeScale = 1;
 		Screen.width = 960;
